@@ -101,6 +101,11 @@ namespace UnityEngine
 
 namespace Unity.Mathematics
 {
+    // Named only: as in Unity, it makes `Random` ambiguous beside UnityEngine's.
+    public struct Random
+    {
+    }
+
 #pragma warning disable CS8981 // Unity's own lower-case name
     public static class math
     {
