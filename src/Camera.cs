@@ -33,6 +33,7 @@ public class Camera : MonoBehaviour
 
     private bool isSpawnCD;
     private bool over;
+    private bool loading;
     
     void Start()
     {
@@ -127,11 +128,12 @@ public class Camera : MonoBehaviour
         {
             deltaTime += Time.deltaTime;
             Debug.Log(deltaTime);
-            if (deltaTime >= 4)
+            // Loading is asynchronous, so it is started once, not on every frame until the
+            // scene changes.
+            if (deltaTime >= 4 && !loading)
             {
-                // Loading is asynchronous, so this call repeats on every frame until the scene
-                // changes.
                 SceneManager.LoadSceneAsync(9);
+                loading = true;
             }
         }
     }

@@ -23,4 +23,9 @@ public class EndGame : MonoBehaviour
     {
 
     }
+
+    void OnDestroy()
+    {
+        EnterAction.Disable();
+    }
 }

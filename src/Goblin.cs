@@ -50,8 +50,7 @@ public class Goblin : MonoBehaviour
         {
             animator.SetBool("isRun", true);
             Vector2 direction = ((Vector2)GameObject.Find("Player").transform.position - (Vector2)transform.position).normalized;
-            // Uses a fixed speed of 3, not the Speed field.
-            transform.position = (Vector2)transform.position + direction * 3 * Time.deltaTime;
+            transform.position = (Vector2)transform.position + direction * Speed * Time.deltaTime;
             if (direction.x < 0)
             {
                 transform.localScale = new Vector3(-5, 5, 5);

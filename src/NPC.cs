@@ -30,10 +30,15 @@ public class NPC : MonoBehaviour
 
     void OnTriggerExit2D(Collider2D other)
     {
-        // Once the score reaches 100, the win dialogue stays open when the trigger is left.
-        if (GameData.Score < 100)
+        // Closes when the player leaves; once the score reaches 100, the win dialogue stays open.
+        if (GameData.Score < 100 && other.GetComponent<Player>())
         {
             DialogueContainer.SetActive(false);
         }        
+    }
+
+    void OnDestroy()
+    {
+        DialogueAction.Disable();
     }
 }

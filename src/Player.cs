@@ -26,6 +26,7 @@ public class Player : MonoBehaviour
     Vector2 healthBarScale;
 
     bool alive = true;
+    bool loading;
 
     void Start()
     {
@@ -142,11 +143,18 @@ public class Player : MonoBehaviour
     void GameOverTimeout()
     {
         deltaTime += Time.deltaTime;
-        // Counts from the moment the Die clip froze, two seconds, then loads scene 2.
-        if (deltaTime >= 2)
+        // Counts from the moment the Die clip froze, two seconds, then loads scene 2 once.
+        if (deltaTime >= 2 && !loading)
         {
             SceneManager.LoadSceneAsync(2);
+            loading = true;
         }
+    }
+
+    void OnDestroy()
+    {
+        MoveAction.Disable();
+        AttackAction.Disable();
     }
 
     public void Hurt()

@@ -31,6 +31,8 @@ public class Title : MonoBehaviour
         if (EnterAction.IsPressed())
         {
             SceneManager.LoadSceneAsync(NextScene);
+            // Stops listening, so a held key starts the load once.
+            EnterAction.Disable();
         }
     }
 }

@@ -115,6 +115,10 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex)
         {
+            foreach (var script in Engine.Components<MonoBehaviour>())
+            {
+                script.Call("OnDestroy");
+            }
             foreach (var gameObject in Engine.objects)
             {
                 gameObject.destroyed = true;

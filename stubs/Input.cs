@@ -41,6 +41,11 @@ namespace UnityEngine.InputSystem
             enabled = true;
         }
 
+        public void Disable()
+        {
+            enabled = false;
+        }
+
         public bool IsPressed()
         {
             return enabled && keys.Any(Input.GetKey);
