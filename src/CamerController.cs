@@ -25,12 +25,12 @@ public class CamerController : MonoBehaviour
     {
         if (Input.GetKey(KeyCode.RightArrow)&& transform.position.x<clampRight)
         {
-            transform.Translate(new Vector3((speed) * Time.deltaTime, 0, 0));
+            transform.Translate(new Vector3(speed * Time.deltaTime, 0, 0));
         }
 
         if (Input.GetKey(KeyCode.LeftArrow) && transform.position.x > clampLeft)
         {
-            transform.Translate(new Vector3((-speed) * Time.deltaTime, 0, 0));
+            transform.Translate(new Vector3(-speed * Time.deltaTime, 0, 0));
         }
         if (Input.GetKey(KeyCode.Space))
         {
