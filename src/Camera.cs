@@ -110,8 +110,7 @@ public class Camera : MonoBehaviour
             {
                 try
                 {
-                    var comp = goblin.GetComponent<Goblin>();
-                    comp.Hurt();
+                    goblin.GetComponent<Goblin>().Hurt();
                 }
                 catch (System.Exception)
                 {
